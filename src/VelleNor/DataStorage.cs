@@ -29,6 +29,7 @@ namespace VelleNor
         {
             set
             {
+                GetInstance().Updated = true;
                 _slc = value;
             }
             get
