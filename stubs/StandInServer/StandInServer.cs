@@ -166,18 +166,18 @@ namespace StandIn
         /// </summary>
         private static string TransactPort(XmlDocument data)
         {
-            const string connection = "//transactplugin/connections/connection";
-            XmlElement found = (XmlElement)data.SelectSingleNode(connection);
+            const string port = "//transactplugin/connections/connection/@port";
+            XmlNode found = data.SelectSingleNode(port);
             foreach (XmlNode license in data.SelectNodes("//license"))
             {
                 if (found == null && license.InnerText.Contains("<transactplugin>"))
                 {
                     XmlDocument licenseData = new XmlDocument();
                     licenseData.LoadXml(license.InnerText);
-                    found = (XmlElement)licenseData.SelectSingleNode(connection);
+                    found = licenseData.SelectSingleNode(port);
                 }
             }
-            return found.GetAttribute("port");
+            return found.Value;
         }
 
         private void Serve()
@@ -193,11 +193,14 @@ namespace StandIn
                 {
                     return;
                 }
-                context.Response.StatusCode = context.Request.Url.AbsolutePath == "/systeminfo" ? 200 : 404;
-                if (context.Response.StatusCode == 200)
+                if (context.Request.Url.AbsolutePath == "/systeminfo")
                 {
                     context.Response.ContentType = "text/xml; charset=utf-8";
                     context.Response.OutputStream.Write(_systemInfo, 0, _systemInfo.Length);
+                }
+                else
+                {
+                    context.Response.StatusCode = 404;
                 }
                 context.Response.Close();
             }
