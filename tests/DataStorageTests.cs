@@ -143,6 +143,11 @@ namespace VelleNor.Tests
                 File.WriteAllText(file, "first\nsecond\n");
                 string[] items = storage.ReadListItems(file);
                 Assert.Equal(new[] { "first", "second", null }, items.Take(3));
+
+                File.WriteAllLines(file, Enumerable.Range(0, 1500).Select(n => "line" + n));
+                items = storage.ReadListItems(file);
+                Assert.Equal("line1499", items[1499]);
+                Assert.Null(items[1500]);
             }
             finally
             {

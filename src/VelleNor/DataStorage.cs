@@ -1049,8 +1049,8 @@ namespace VelleNor
         }
 
         /// <summary>
-        /// Returns a fixed array of 1000 slots with lines first, then null; a file of 1000 or more
-        /// lines throws IndexOutOfRangeException. Returns null when the file does not exist.
+        /// Returns an array of at least 1000 slots with lines first, then null; the array grows
+        /// for longer files. Returns null when the file does not exist.
         /// </summary>
         public string[] ReadListItems(string filename)
         {
@@ -1059,14 +1059,19 @@ namespace VelleNor
             if (File.Exists(filename) == true)
             {
                 int i = 0;
-                StreamReader sr = File.OpenText(filename);
-                sl[i] = sr.ReadLine();
-                while (sl[i] != null)
+                using (StreamReader sr = File.OpenText(filename))
                 {
-                    i++;
                     sl[i] = sr.ReadLine();
+                    while (sl[i] != null)
+                    {
+                        i++;
+                        if (i == sl.Length)
+                        {
+                            Array.Resize(ref sl, sl.Length * 2);
+                        }
+                        sl[i] = sr.ReadLine();
+                    }
                 }
-                sr.Close();
                 return sl;
             }
             return null;
