@@ -635,24 +635,24 @@ namespace VelleNor
                         var client = new TransactAdminWebServiceClient(basicHttpBindingTransact, endPointAddress);
 
                         // init transact
-                        var userName = EncryptTransactID(client.GetId().ToString());
+                        var token = EncryptTransactID(client.GetId().ToString());
 
                         // get providers
-                        var providers = client.GetProviders(userName);
+                        var providers = client.GetProviders(token);
                         foreach (var provider in providers)
                         {
                             // get analytics providers
                             if (provider.Name.Equals("Analytics Transact provider", StringComparison.OrdinalIgnoreCase))
                             {
-                                var sources = client.GetSourcesForProvider(userName, provider.Id);
+                                var sources = client.GetSourcesForProvider(token, provider.Id);
                                 foreach (var source in sources)
                                 {
-                                    var configuration = client.GetConfiguration(userName, source.Id);
+                                    var configuration = client.GetConfiguration(token, source.Id);
                                     // Sources whose configuration id is Guid.Empty are skipped and
                                     // never reach the list.
                                     if (configuration.Id != Guid.Empty)
                                     {
-                                        var properties = client.GetPropertiesForConfiguration(userName, provider.Id, configuration.Id);
+                                        var properties = client.GetPropertiesForConfiguration(token, provider.Id, configuration.Id);
                                         // Stays empty when the configuration has no "PortNumber"
                                         // property; the first match wins.
                                         string portNumber = "";
@@ -707,13 +707,13 @@ namespace VelleNor
                             {
                                 // Only the first connection element of the first matching plugin
                                 // configuration is used.
-                                var tmp = node.SelectSingleNode("transactplugin/connections/connection");
-                                if (tmp != null)
+                                var connection = node.SelectSingleNode("transactplugin/connections/connection");
+                                if (connection != null)
                                 {
                                     // Throws NullReferenceException rather than
                                     // TransactSourceException if the connection element has no
                                     // port attribute.
-                                    return tmp.Attributes["port"].Value;
+                                    return connection.Attributes["port"].Value;
                                 }
                             }
                         }
@@ -734,10 +734,10 @@ namespace VelleNor
                             {
                                 var doc = new XmlDocument();
                                 doc.LoadXml(licenseInfo.Data);
-                                var tmp = doc.SelectSingleNode("pluginconfiguration/transactplugin/connections/connection");
-                                if (tmp != null)
+                                var connection = doc.SelectSingleNode("pluginconfiguration/transactplugin/connections/connection");
+                                if (connection != null)
                                 {
-                                    return tmp.Attributes["port"].Value;
+                                    return connection.Attributes["port"].Value;
                                 }
                             }
                         }
@@ -1171,19 +1171,19 @@ namespace VelleNor
             tw.WriteElementString("image_server_url", serverInfo.Host);
             tw.WriteElementString("image_server_userid", serverInfo.User);
 
-            string passTmp;
+            string encryptedPassword;
             // An empty password is written as an empty element and never encrypted, so a reader
             // must treat an empty value as no password.
             if (serverInfo.Password != "")
             {
                 VideoOS.SDK.Crypto crypto = new VideoOS.SDK.Crypto();
-                passTmp = crypto.Encrypt(serverInfo.Password, ConfToolGlobals.EncryptionKey);
+                encryptedPassword = crypto.Encrypt(serverInfo.Password, ConfToolGlobals.EncryptionKey);
             }
             else
             {
-                passTmp = "";
+                encryptedPassword = "";
             }
-            tw.WriteElementString("image_server_password", passTmp);
+            tw.WriteElementString("image_server_password", encryptedPassword);
 
             // Any other authentication value writes no authentication element at all.
             switch (serverInfo.Authentication)
@@ -1220,18 +1220,18 @@ namespace VelleNor
             // written.
             if (connectioninfo.CameraInfo != null)
             {
-                string passTmp = "";
+                string encryptedPassword = "";
                 if (connectioninfo.CameraInfo.Pass != "")
                 {
                     VideoOS.SDK.Crypto crypto = new VideoOS.SDK.Crypto();
-                    passTmp = crypto.Encrypt(connectioninfo.CameraInfo.Pass, ConfToolGlobals.EncryptionKey);
+                    encryptedPassword = crypto.Encrypt(connectioninfo.CameraInfo.Pass, ConfToolGlobals.EncryptionKey);
                 }
                 tw.WriteElementString("camera_guid", connectioninfo.CameraInfo.Id);
                 tw.WriteElementString("camera_name", connectioninfo.CameraInfo.Name);
                 tw.WriteElementString("camera_url", connectioninfo.CameraInfo.Url);
                 tw.WriteElementString("channel_id", connectioninfo.CameraInfo.Channel.ToString());
                 tw.WriteElementString("camera_user", connectioninfo.CameraInfo.User);
-                tw.WriteElementString("camera_pass", passTmp);
+                tw.WriteElementString("camera_pass", encryptedPassword);
                 tw.WriteElementString("image_width", connectioninfo.CameraInfo.ImageWidth.ToString());
                 tw.WriteElementString("image_height", connectioninfo.CameraInfo.ImageHeight.ToString());
             }
