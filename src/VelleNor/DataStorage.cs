@@ -226,7 +226,7 @@ namespace VelleNor
                         if (String.IsNullOrEmpty(_url))
                             return null;
                         String accesspoint = _user + (String.IsNullOrEmpty(_pass) ? "" : ":" + _pass) + "@" + _url.Replace("http://", "");
-                        _client = new RcpClient(accesspoint, 0, (ushort)_channel);
+                        _client = new RcpClient(accesspoint, 0, _channel);
                     }
 
                     return _client;
@@ -318,9 +318,7 @@ namespace VelleNor
                 TransactSourceInfo sourceInfo = obj as TransactSourceInfo;
                 if (sourceInfo == null)
                     return false;
-                bool check = Name == sourceInfo.Name && Id == sourceInfo.Id && Port == sourceInfo.Port;
-
-                return check;
+                return Name == sourceInfo.Name && Id == sourceInfo.Id && Port == sourceInfo.Port;
             }
 
             public override String ToString()
